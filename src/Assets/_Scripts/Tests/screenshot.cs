@@ -1,0 +1,31 @@
+using UnityEngine;
+using System.IO;
+
+public class screenshot : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        SaveCameraView(GetComponent<Camera>());
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    void SaveCameraView(Camera cam) {
+        RenderTexture currentRT = new RenderTexture((int)Screen.width, (int)Screen.height, 16);
+        cam.targetTexture = currentRT;
+
+        RenderTexture.active = currentRT; 
+        cam.Render(); 
+        Texture2D image = new Texture2D((int)Screen.width, (int)Screen.height); 
+        image.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+        RenderTexture.active = null; 
+
+        var bytes = image.EncodeToPNG();
+        File.WriteAllBytes(Application.dataPath + "/cameracapture.png", bytes);
+    }
+}

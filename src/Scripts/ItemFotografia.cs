@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class itemFotografia : MonoBehaviour
+{
+    public Sprite miniatura;
+    public string nome;
+}
