@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Os testes dividem o estado estático do motor: um de cada vez
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class Base
+{
+    protected readonly string pasta = Path.Combine(Path.GetTempPath(), "estudio-testes", Guid.NewGuid().ToString("N"));
+
+    protected void Abrir(string cena) => Jogar.Abrir(cena, pasta);
+
+    protected string Slot => Path.Combine(pasta, "saves", "slot_1.json");
+
+    // Do menu à fase 1 na CenaJogo
+    protected FPSController EntrarNaFase()
+    {
+        Abrir("Menu Principal");
+        var menu = Jogar.Achar<MainMenuController>();
+        menu.AbrirSelecaoDeFases();
+        Motor.Quadro();
+        Jogar.Clicar(menu.seletorDeFases.transform.GetChild(0).GetComponent<UnityEngine.UI.Button>());
+        Motor.Quadros(2);
+        return Jogar.Achar<FPSController>();
+    }
+
+    protected static MensagenEmail EmailComAnexo(TestePc pc) =>
+        pc.transform.Cast<Transform>().Select(t => t.GetComponent<MensagenEmail>()).First(m => m.email.temAnexo);
+
+    // Imprime a referência e espera a polaroid mostrar a imagem
+    protected static photoObject Imprimir(TestePc pc)
+    {
+        MensagenEmail m = EmailComAnexo(pc);
+        m.ImprimirReferencias();
+        var foto = m.foto.GetComponent<photoObject>();
+        Renderer imagem = foto.transform.GetChild(0).GetChild(0).GetComponent<Renderer>();
+        for (int i = 0; i < 500 && imagem.material.mainTexture == null; i++) Motor.Quadro();
+        return foto;
+    }
+
+    protected static void Sentar(FPSController fps)
+    {
+        Jogar.AndarAte(fps, fps.cadeiraObject.transform.position + new Vector3(0, 0, -1.5f));
+        Jogar.OlharPara(fps, fps.cadeiraObject.transform.position + new Vector3(0, 0.6f, 0));
+        Jogar.Tecla(KeyCode.E);
+    }
+}
