@@ -344,6 +344,6 @@ public static class Cenas
         }
         Peca("PecaA", new Vector3(0, 0.5f, 3), 0.6f);
         Peca("PecaB", new Vector3(2, 0.5f, 3), -0.6f, 0.6f);
-        Peca("PecaC", new Vector3(4, 0.5f, 3), -0.6f);
+        Peca("PecaC", new Vector3(3.8f, 0.5f, 2.2f), -0.6f);
     }
 }

@@ -76,6 +76,53 @@ public static class Jogar
         Motor.Quadro();
     }
 
+    public static void Sentar(FPSController fps)
+    {
+        Vector3 cadeira = fps.cadeiraObject.transform.position;
+        AndarAte(fps, cadeira + new Vector3(0, 0, -1.5f));
+        OlharPara(fps, cadeira + new Vector3(0, 0.6f, 0));
+        Tecla(KeyCode.E);
+    }
+
+    // Sentado, olha para o tablet e o pega
+    public static void PegarTablet(FPSController fps)
+    {
+        OlharPara(fps, fps.tabletObject.transform.position);
+        Tecla(KeyCode.F);
+    }
+
+    // Vai até o item do depósito e o guarda na caixa com um clique
+    public static void PegarItem(FPSController fps, Transform item)
+    {
+        AndarAte(fps, item.position + new Vector3(0, -0.6f, -0.8f));
+        OlharPara(fps, item.position);
+        Clique();
+    }
+
+    // Para atrás da caixa e mira o seu topo
+    public static void OlharCaixa(FPSController fps)
+    {
+        Vector3 caixa = fps.caixaObject.transform.position;
+        AndarAte(fps, caixa + new Vector3(0, 0, 1.6f));
+        OlharPara(fps, caixa + new Vector3(0, 0.4f, 0));
+    }
+
+    // Pega a caixa com F, leva até o tapete e a solta com F
+    public static void LevarCaixa(FPSController fps, Transform tapete)
+    {
+        OlharCaixa(fps);
+        Tecla(KeyCode.F);
+        AndarAte(fps, tapete.position);
+        Tecla(KeyCode.F);
+    }
+
+    public static menuInventarioCaixa AbrirCaixa(FPSController fps)
+    {
+        OlharCaixa(fps);
+        Clique();
+        return fps.inventarioCaixa.GetComponent<menuInventarioCaixa>();
+    }
+
     // Com o tablet na mão, gira o drone com os eixos até o ângulo da referência
     public static void GuiarDrone(Transform pivo, Vector3 alvo)
     {

@@ -43,8 +43,7 @@ public static class Program
         // O computador
         var fps = Jogar.Achar<FPSController>();
         var pc = Jogar.Achar<TestePc>();
-        Jogar.OlharPara(fps, fps.cadeiraObject.transform.position + new Vector3(0, 0.6f, 0));
-        Jogar.Tecla(KeyCode.E);
+        Jogar.Sentar(fps);
         Dizer($"Sentado: {fps.isSitting}");
         Jogar.OlharPara(fps, GameObject.Find("Computador").transform.position);
         Jogar.Tecla(KeyCode.F);
@@ -85,24 +84,13 @@ public static class Program
         Dizer($"Levantou: {!fps.isSitting}");
 
         // O depósito: o item e a caixa
-        var item = fps.levelGuess.photos[0].itemsDeposito.Cast<Transform>().First(t => t.GetComponent<itemFotografia>().nome == foto.tagObjeto);
-        Jogar.AndarAte(fps, item.position + new Vector3(0, -0.6f, -0.8f));
-        Dizer($"Andou até {fps.transform.position}; passos: {fps.sController.somPlayer.clip?.name}; onde: {fps.caixaObject.GetComponent<boxBehaviour>().onde}");
-        Jogar.OlharPara(fps, item.position);
-        Jogar.Clique();
-        Dizer($"Na caixa: {string.Join(", ", fps.boxInventory.Select(o => o.name))}; som: {fps.sController.somPlayer.clip.name}; item visível: {item.gameObject.activeSelf}");
+        var item = pc.itemsDeposito.Cast<Transform>().First(t => t.GetComponent<itemFotografia>().nome == foto.tagObjeto);
+        Jogar.PegarItem(fps, item);
+        Dizer($"Na caixa: {string.Join(", ", fps.boxInventory.Select(o => o.name))}; som: {fps.sController.somPlayer.clip.name}; item visível: {item.gameObject.activeSelf}; caixa em: {fps.caixaObject.GetComponent<boxBehaviour>().onde}");
         var caixa = fps.caixaObject.GetComponent<boxBehaviour>();
-        Jogar.AndarAte(fps, caixa.transform.position + new Vector3(0, 0, 1.6f));
-        Jogar.OlharPara(fps, caixa.transform.position + new Vector3(0, 0.4f, 0));
-        Jogar.Tecla(KeyCode.F);
-        Dizer($"Carregando a caixa: {caixa.carrying}");
-        Jogar.AndarAte(fps, caixa.tapeteCab.position);
-        Jogar.Tecla(KeyCode.F);
+        Jogar.LevarCaixa(fps, caixa.tapeteCab);
         Dizer($"Onde: {fps.onde}; caixa solta: {!caixa.carrying} em {caixa.transform.position}");
-        Jogar.AndarAte(fps, caixa.transform.position + new Vector3(0, 0, 1.6f));
-        Jogar.OlharPara(fps, caixa.transform.position + new Vector3(0, 0.4f, 0));
-        Jogar.Clique();
-        var inventario = fps.inventarioCaixa.GetComponent<menuInventarioCaixa>();
+        var inventario = Jogar.AbrirCaixa(fps);
         Dizer($"Caixa aberta: {fps.isSeeingBoxInventory}");
         Jogar.Clicar(fps.menuCaixa.transform.GetChild(0).GetComponent<Button>());
         Dizer($"Na mesa: {inventario.objExibido.tag} em {inventario.objExibido.transform.position}");
@@ -110,11 +98,8 @@ public static class Program
         Motor.Quadro();
 
         // O tablet e o drone
-        Jogar.AndarAte(fps, fps.cadeiraObject.transform.position + new Vector3(0, 0, -1.5f));
-        Jogar.OlharPara(fps, fps.cadeiraObject.transform.position + new Vector3(0, 0.6f, 0));
-        Jogar.Tecla(KeyCode.E);
-        Jogar.OlharPara(fps, fps.tabletObject.transform.position);
-        Jogar.Tecla(KeyCode.F);
+        Jogar.Sentar(fps);
+        Jogar.PegarTablet(fps);
         Dizer($"Tablet na mão: {fps.isHoldingTablet}; câmera do drone: {fps.droneCamera.enabled}; borda: {fps.bordaDrone.GetComponent<Image>().sprite.name}");
         var pivo = GameObject.Find("Drone").transform;
         Jogar.GuiarDrone(pivo, foto.objectiveRot.eulerAngles);

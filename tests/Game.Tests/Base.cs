@@ -23,7 +23,7 @@ public abstract class Base
         menu.AbrirSelecaoDeFases();
         Motor.Quadro();
         Jogar.Clicar(menu.seletorDeFases.transform.GetChild(0).GetComponent<UnityEngine.UI.Button>());
-        Motor.Quadros(2);
+        Motor.Quadros(3);
         return Jogar.Achar<FPSController>();
     }
 
@@ -39,12 +39,5 @@ public abstract class Base
         Renderer imagem = foto.transform.GetChild(0).GetChild(0).GetComponent<Renderer>();
         for (int i = 0; i < 500 && imagem.material.mainTexture == null; i++) Motor.Quadro();
         return foto;
-    }
-
-    protected static void Sentar(FPSController fps)
-    {
-        Jogar.AndarAte(fps, fps.cadeiraObject.transform.position + new Vector3(0, 0, -1.5f));
-        Jogar.OlharPara(fps, fps.cadeiraObject.transform.position + new Vector3(0, 0.6f, 0));
-        Jogar.Tecla(KeyCode.E);
     }
 }
