@@ -184,7 +184,7 @@ public static class Cenas
         fps.computerCamera = NovaCamera("CameraComputador", computador.transform, new Vector3(0, 0, -0.5f), false);
         fps.tabletObject = Solido("Tablet", null, new Vector3(0.7f, 0.8f, 2.8f), new Vector3(0.3f, 0.05f, 0.2f), Tablet);
         var impressora = Solido("Impressora", null, new Vector3(-0.7f, 0.9f, 2.8f), new Vector3(0.3f, 0.05f, 0.3f), 0);
-        fps.blackBoardObject = Solido("Lousa", null, new Vector3(-1.5f, 1.6f, 2), new Vector3(0.05f, 1.1f, 2.4f), 0);
+        fps.blackBoardObject = Solido("Lousa", null, new Vector3(-1.2f, 1.6f, 2), new Vector3(0.05f, 1.1f, 2.4f), 0);
         Solido("Porta", null, new Vector3(0, 1, -2), new Vector3(1, 2, 0.1f), Porta);
 
         // Depósito: tapete, caixa e os itens

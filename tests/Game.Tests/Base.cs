@@ -40,4 +40,18 @@ public abstract class Base
         for (int i = 0; i < 500 && imagem.material.mainTexture == null; i++) Motor.Quadro();
         return foto;
     }
+
+    // Referência impressa, o item dela na mesa da cabine e o tablet na mão
+    protected static photoObject ReferenciaEItemNaMesa(FPSController fps)
+    {
+        photoObject foto = Imprimir(Jogar.Achar<TestePc>());
+        Jogar.PegarItem(fps, GameObject.Find(foto.tagObjeto).transform);
+        Jogar.LevarCaixa(fps, fps.caixaObject.GetComponent<boxBehaviour>().tapeteCab);
+        var inventario = Jogar.AbrirCaixa(fps);
+        Jogar.Clicar(fps.menuCaixa.transform.GetChild(0).GetComponent<UnityEngine.UI.Button>());
+        inventario.DesativarInventarioCaixa();
+        Jogar.Sentar(fps);
+        Jogar.PegarTablet(fps);
+        return foto;
+    }
 }
