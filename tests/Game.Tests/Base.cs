@@ -7,8 +7,12 @@ using Xunit;
 // Os testes dividem o estado estático do motor: um de cada vez
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public abstract class Base
+public abstract class Base : IDisposable
 {
+    readonly string dadosOriginais = Application.dataPath;
+
+    public void Dispose() => Application.dataPath = dadosOriginais;
+
     protected readonly string pasta = Path.Combine(Path.GetTempPath(), "estudio-testes", Guid.NewGuid().ToString("N"));
 
     protected void Abrir(string cena) => Jogar.Abrir(cena, pasta);
