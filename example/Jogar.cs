@@ -76,6 +76,15 @@ public static class Jogar
         Motor.Quadro();
     }
 
+    // A imagem da polaroid é gravada numa tarefa: roda quadros até ela aparecer (no máximo 30 s)
+    public static Renderer EsperarReferencia(photoObject foto)
+    {
+        Renderer imagem = foto.transform.GetChild(0).GetChild(0).GetComponent<Renderer>();
+        DateTime limite = DateTime.Now.AddSeconds(30);
+        while (imagem.material.mainTexture == null && DateTime.Now < limite) Motor.Quadro();
+        return imagem;
+    }
+
     public static void Sentar(FPSController fps)
     {
         Vector3 cadeira = fps.cadeiraObject.transform.position;

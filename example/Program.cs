@@ -60,8 +60,7 @@ public static class Program
         Dizer($"Aberto: {comAnexo.conteudo.GetComponent<TMP_Text>().text} (lido: {comAnexo.email.lido}, anexo: {comAnexo.rodaPe.activeSelf})");
         comAnexo.ImprimirReferencias();
         var foto = comAnexo.foto.GetComponent<photoObject>();
-        Renderer imagem = foto.transform.GetChild(0).GetChild(0).GetComponent<Renderer>();
-        for (int i = 0; i < 500 && imagem.material.mainTexture == null; i++) Motor.Quadro();
+        Renderer imagem = Jogar.EsperarReferencia(foto);
         string arquivo = Path.Combine(pasta, "Resources/Imagens/ImagemCapturada_" + foto.id + ".png");
         Dizer($"Referência impressa: {arquivo} (existe: {File.Exists(arquivo)}, textura {imagem.material.mainTexture?.width}x{imagem.material.mainTexture?.height})");
         Dizer($"  objetivo: R {foto.objectiveR} G {foto.objectiveG} B {foto.objectiveB}, ângulo {foto.objectiveRot.eulerAngles}; botão: {comAnexo.botaoAnexo.transform.GetChild(0).GetComponent<TMP_Text>().text}");

@@ -40,8 +40,7 @@ public abstract class Base : IDisposable
         MensagenEmail m = EmailComAnexo(pc);
         m.ImprimirReferencias();
         var foto = m.foto.GetComponent<photoObject>();
-        Renderer imagem = foto.transform.GetChild(0).GetChild(0).GetComponent<Renderer>();
-        for (int i = 0; i < 500 && imagem.material.mainTexture == null; i++) Motor.Quadro();
+        Jogar.EsperarReferencia(foto);
         return foto;
     }
 
