@@ -85,6 +85,7 @@ public static class Program
         // O depósito: o item e a caixa
         var item = pc.itemsDeposito.Cast<Transform>().First(t => t.GetComponent<itemFotografia>().nome == foto.tagObjeto);
         Jogar.PegarItem(fps, item);
+        Dizer($"Andou até o depósito: {fps.transform.position}");
         Dizer($"Na caixa: {string.Join(", ", fps.boxInventory.Select(o => o.name))}; som: {fps.sController.somPlayer.clip.name}; item visível: {item.gameObject.activeSelf}; caixa em: {fps.caixaObject.GetComponent<boxBehaviour>().onde}");
         var caixa = fps.caixaObject.GetComponent<boxBehaviour>();
         Jogar.LevarCaixa(fps, caixa.tapeteCab);

@@ -63,7 +63,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public float distance { get; internal set; }
-        public Vector3 point { get; internal set; }
     }
 
     public static class Physics
@@ -81,7 +80,7 @@ namespace UnityEngine
                 if (d.HasValue && d.Value <= melhor)
                 {
                     melhor = d.Value;
-                    hitInfo = new RaycastHit { collider = c, distance = d.Value, point = ray.origin + ray.direction * d.Value };
+                    hitInfo = new RaycastHit { collider = c, distance = d.Value };
                 }
             }
             return hitInfo.collider != null;

@@ -24,7 +24,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => o != null;
         public override bool Equals(object o) => o is Object outro ? this == outro : o is null && destruido;
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
 
         // Destruição acontece no fim do quadro, como no Unity
         public static void Destroy(Object o)

@@ -36,7 +36,7 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     }
 
-    public enum TextureFormat { RGB24, RGBA32 }
+    public enum TextureFormat { RGB24 }
 
     public class Texture2D : Texture
     {
@@ -46,12 +46,6 @@ namespace UnityEngine
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { }
 
         void Redimensionar(int w, int h) { width = w; height = h; pixels = new byte[w * h * 4]; }
-
-        public Color GetPixel(int x, int y)
-        {
-            int i = (y * width + x) * 4;
-            return new Color(pixels[i] / 255f, pixels[i + 1] / 255f, pixels[i + 2] / 255f, pixels[i + 3] / 255f);
-        }
 
         public void ReadPixels(Rect source, int destX, int destY)
         {
@@ -123,10 +117,9 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
-        internal override void AoClonar() => bools = new Dictionary<string, bool>(bools);
     }
 
     public class AudioClip : Object
