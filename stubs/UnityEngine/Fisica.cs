@@ -11,7 +11,7 @@ namespace UnityEngine
         public bool isTrigger;
 
         internal virtual Vector3 Centro => transform.position;
-        internal virtual Vector3 MeiaCaixa => Vector3.Scale(transform.lossyScale, Vector3.one) / 2;
+        internal virtual Vector3 MeiaCaixa => transform.lossyScale / 2;
 
         // Rigidbody ou CharacterController a que o colisor pertence
         internal Component Corpo => this is CharacterController ? this : (Component)GetComponentInParent<Rigidbody>();
@@ -67,7 +67,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        static IEnumerable<Collider> Colisores() =>
+        internal static IEnumerable<Collider> Colisores() =>
             Motor.objetos.Where(g => g.activeInHierarchy).SelectMany(g => g.componentes.OfType<Collider>()).Where(c => c.Ativo);
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
@@ -126,7 +126,7 @@ namespace UnityEngine
             }
 
             // Gatilhos: Enter ao começar a sobrepor, Exit ao deixar
-            List<Collider> todos = Motor.objetos.Where(g => g.activeInHierarchy).SelectMany(g => g.componentes.OfType<Collider>()).Where(c => c.Ativo).ToList();
+            List<Collider> todos = Physics.Colisores().ToList();
             var agora = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < todos.Count; i++)
                 for (int j = i + 1; j < todos.Count; j++)
