@@ -96,6 +96,13 @@ namespace UnityEngine
         public static int Abs(int v) => Math.Abs(v);
         public static float Abs(float v) => Math.Abs(v);
         public static float Repeat(float t, float length) => Clamp(t - MathF.Floor(t / length) * length, 0f, length);
+        public static float Max(float a, float b) => Math.Max(a, b);
+        // Menor diferença de um ângulo ao outro, em -180..180
+        public static float DeltaAngle(float atual, float alvo)
+        {
+            float d = Repeat(alvo - atual, 360f);
+            return d > 180f ? d - 360f : d;
+        }
     }
 
     public static class Random

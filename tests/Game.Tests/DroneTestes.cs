@@ -187,8 +187,17 @@ public class DroneTestes : Base
         {
             drone.rotation = Quaternion.Euler(20 + dx, 100 + dy, 0);
             Assert.Equal(faixa, foto.ValidatePosition(drone, alvo, out int pontos));
-            Assert.InRange(pontos, (10 - Math.Abs(dx)) * 100 + (10 - Math.Abs(dy)) * 100 - 1, (10 - Math.Abs(dx)) * 100 + (10 - Math.Abs(dy)) * 100 + 1);
+            float esperados = Math.Max(0, 10 - Math.Abs(dx)) * 100 + Math.Max(0, 10 - Math.Abs(dy)) * 100;
+            Assert.InRange(pontos, esperados - 1, esperados + 1);
         }
+        // A diferença dá a volta em 360 graus
+        foto.objectiveRot = Quaternion.Euler(20, 358, 0);
+        drone.rotation = Quaternion.Euler(20, 1, 0);
+        Assert.Equal(2, foto.ValidatePosition(drone, alvo, out int volta));
+        Assert.InRange(volta, 1699, 1701);
+        Assert.True(foto.Validate(drone, alvo, foto.objectiveR, foto.objectiveG, foto.objectiveB, foto.objectiveBrilho, foto.objectiveSaturacao, foto.objectiveTransparencia));
+        foto.completed = false;
+        foto.objectiveRot = Quaternion.Euler(20, 100, 0);
         drone.rotation = foto.objectiveRot;
         Assert.Equal(0, foto.ValidatePosition(drone, errado, out int nada));
         Assert.Equal(0, nada);
@@ -198,6 +207,7 @@ public class DroneTestes : Base
         drone.rotation = Quaternion.Euler(31, 100, 0);
         Assert.False(foto.Validate(drone, alvo, r, g, b, br, sa, tr));
         drone.rotation = Quaternion.Euler(29, 109, 0);
+        Assert.False(foto.Validate(drone, errado, r, g, b, br, sa, tr));
         Assert.True(foto.Validate(drone, alvo, r + 10, g - 10, b, br, sa, tr));
 
         foto.completed = false;

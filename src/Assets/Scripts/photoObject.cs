@@ -224,12 +224,12 @@ public class photoObject : MonoBehaviour
         int diffTransparencia = Mathf.Abs(transparencia - this.objectiveTransparencia);
         isColorCompleted = diffR <= 10 && diffG <= 10 && diffB <= 10 && diffBrilho <= 10 && diffSaturacao <= 10 && diffTransparencia <= 10;
         
-        float diffX = Mathf.Abs(currentRot.x - this.objectiveRot.eulerAngles.x);
-        float diffY = Mathf.Abs(currentRot.y - this.objectiveRot.eulerAngles.y);
+        float diffX = Mathf.Abs(Mathf.DeltaAngle(currentRot.x, this.objectiveRot.eulerAngles.x));
+        float diffY = Mathf.Abs(Mathf.DeltaAngle(currentRot.y, this.objectiveRot.eulerAngles.y));
         isRotationCompleted = diffX <= 10.0f && diffY <= 10.0f;
         if(isRotationCompleted) this.completed = true;
 
-        this.completed = isColorCompleted && isRotationCompleted;
+        this.completed = isColorCompleted && isRotationCompleted && isObejectRightPosition;
         return this.completed;
     }
 
@@ -274,11 +274,11 @@ public class photoObject : MonoBehaviour
 
         // Pontos por distância
             // Calcula a diferença de rotação entre o atual e o alvo
-            float diffX = Mathf.Abs(currentRot.x - this.objectiveRot.eulerAngles.x);
-            float diffY = Mathf.Abs(currentRot.y - this.objectiveRot.eulerAngles.y);
+            float diffX = Mathf.Abs(Mathf.DeltaAngle(currentRot.x, this.objectiveRot.eulerAngles.x));
+            float diffY = Mathf.Abs(Mathf.DeltaAngle(currentRot.y, this.objectiveRot.eulerAngles.y));
             
             // Retorna a pontuação obtida para ser adicionada
-            pontosPorDistancia = Convert.ToInt32((10.0f - diffX) * 100 + (10.0f - diffY) * 100); //Divide os pontos entre rotação em X e em Y
+            pontosPorDistancia = Convert.ToInt32(Mathf.Max(0f, 10.0f - diffX) * 100 + Mathf.Max(0f, 10.0f - diffY) * 100); //Divide os pontos entre rotação em X e em Y
 
             // Determina a faixa de proximidade da rotação em relação ao alvo
 
