@@ -26,6 +26,7 @@ public class LevelController : MonoBehaviour
 
 	public void ExitLevel()
 	{
+		Time.timeScale = 1;
 		SceneManager.LoadScene("Menu Principal");
 	}
 

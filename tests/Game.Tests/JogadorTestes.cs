@@ -209,8 +209,10 @@ public class JogadorTestes : Base
         Jogar.Tecla(KeyCode.Escape);
         Assert.False(nivel.isPaused || nivel.menu.activeSelf);
         Assert.Equal(1, Time.timeScale);
+        Jogar.Tecla(KeyCode.Escape);
         nivel.ExitLevel();
         Motor.Quadro();
         Assert.Equal("Menu Principal", Motor.CenaAtual);
+        Assert.Equal(1, Time.timeScale);
     }
 }
