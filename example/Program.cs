@@ -157,7 +157,8 @@ public static class Program
 
         // Olhar em volta
         Jogar.Mouse(0, 20);
-        Dizer($"Mouse para cima: câmera {camera.eulerAngles}, suporte {camera.parent.localRotation.eulerAngles}");
+        Dizer($"Mouse para cima: câmera {camera.eulerAngles}");
+        Jogar.Mouse(0, -20);
         Jogar.Mouse(6, 0);
         Dizer($"Mouse para a direita: câmera {camera.eulerAngles}");
         Jogar.Mouse(-6, 0);

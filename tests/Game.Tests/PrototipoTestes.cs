@@ -35,9 +35,11 @@ public class PrototipoTestes : Base
         Jogar.Mouse(6, 0);
         Motor.Quadro();
         Assert.Equal(12f, camera.eulerAngles.y, 2);
-        Jogar.Mouse(0, 200);
-        float x = camera.parent.localRotation.eulerAngles.x;
-        Assert.True(x <= 88 || x >= 272);
+        Jogar.Mouse(0, -10);
+        Motor.Quadro();
+        Assert.Equal(20f, camera.localRotation.eulerAngles.x, 2);
+        Jogar.Mouse(0, -200);
+        Assert.Equal(88f, camera.localRotation.eulerAngles.x, 2);
     }
 
     [Fact]
@@ -56,7 +58,11 @@ public class PrototipoTestes : Base
         Motor.Quadro();
         Assert.True(rb.useGravity);
 
+        // Conexões giradas: a peça segurada encaixa com a rotação da outra
+        a.rotation = Quaternion.Euler(200, 0, 0);
+        b.rotation = Quaternion.Euler(40, 0, 0);
         Juntar(a, 3);
+        Assert.True(Vector3.Distance(a.rotation * Vector3.up, b.rotation * Vector3.up) < 0.01f && Vector3.Distance(a.forward, b.forward) < 0.01f);
         Transform grupo = a.parent;
         Assert.Equal("GrupoDeObjetos", grupo.tag);
         Assert.Same(grupo, b.parent);
@@ -99,5 +105,6 @@ public class PrototipoTestes : Base
         AbrirTeste();
         var png = BigGustave.Png.Open(File.ReadAllBytes(Path.Combine(pasta, "cameracapture.png")));
         Assert.Equal((Screen.width, Screen.height), (png.Width, png.Height));
+        Assert.Null(Camera.main.targetTexture);
     }
 }

@@ -16,10 +16,9 @@ public class MouseCamera : MonoBehaviour
         Cursor.lockState = CursorLockMode.Locked; // hide cursor on start
     }
 
-    void FixedUpdate()
+    void Update()
     {
         rotation.x += Input.GetAxis(xAxis) * sensitivity;
-        rotation.y += Input.GetAxis(yAxis) * sensitivity;
         var xQuat = Quaternion.AngleAxis(rotation.x, Vector3.up);
         var yQuat = Quaternion.AngleAxis(rotation.y, Vector3.right);
 
@@ -28,7 +27,7 @@ public class MouseCamera : MonoBehaviour
 
         rotation.y += (-Input.GetAxis(yAxis) * sensitivity);
         rotation.y = Mathf.Clamp(rotation.y, -yRotationLimit, yRotationLimit);
-        transform.parent.localRotation = Quaternion.Euler(rotation.y, 0f, 0f);
+        transform.localRotation = xQuat * Quaternion.Euler(rotation.y, 0f, 0f);
         transform.rotation *= Quaternion.Euler(0f, Input.GetAxis(xAxis) * sensitivity, 0f); 
 
     }

@@ -90,7 +90,7 @@ public class TST_objectHolder3d : MonoBehaviour
         GameObject objetoSendoConferido = objetoSegurado;
         if(objetoSendoConferido.tag != null && objetoSendoConferido.tag != objectGroupTag && !VerificaConexao(objetoSendoConferido)){
             if (forca > 0.1f) {
-                rb.velocity = direcao * velocidadeGeral * forca * Time.deltaTime * 10f;
+                rb.velocity = direcao * velocidadeGeral * forca * Time.fixedDeltaTime * 10f;
             }
             else {
                 rb.velocity = Vector3.zero;
@@ -137,7 +137,7 @@ public class TST_objectHolder3d : MonoBehaviour
                     AjustarRotacao(dadosSelf.objColidido);
                     AjustarRotacao(childObj.gameObject);
                     Vector3 objMovement = dadosSelf.objColidido.transform.position - childObj.position;
-                    Quaternion diferencaRotacao = Quaternion.Euler(dadosSelf.objColidido.transform.rotation.eulerAngles - childObj.rotation.eulerAngles);
+                    Quaternion diferencaRotacao = dadosSelf.objColidido.transform.rotation * Quaternion.Inverse(childObj.rotation);
                     // Rotacionar e mover o objeto
                     objetoSegurado.transform.rotation = diferencaRotacao * objetoSegurado.transform.rotation;
                     objetoSegurado.transform.position += objMovement;

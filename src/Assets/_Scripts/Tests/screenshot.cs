@@ -24,6 +24,7 @@ public class screenshot : MonoBehaviour
         Texture2D image = new Texture2D((int)Screen.width, (int)Screen.height); 
         image.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         RenderTexture.active = null; 
+        cam.targetTexture = null;
 
         var bytes = image.EncodeToPNG();
         File.WriteAllBytes(Application.dataPath + "/cameracapture.png", bytes);
