@@ -56,7 +56,7 @@ public static class Jogar
         Vector3 d = alvo - fps.playerCamera.transform.position;
         float yaw = MathF.Atan2(d.x, d.z) * Mathf.Rad2Deg;
         float pitch = MathF.Atan2(-d.y, MathF.Sqrt(d.x * d.x + d.z * d.z)) * Mathf.Rad2Deg;
-        float giro = Mathf.Repeat(yaw - fps.transform.eulerAngles.y + 180f, 360f) - 180f;
+        float giro = Mathf.DeltaAngle(fps.transform.eulerAngles.y, yaw);
         Mouse(giro / fps.lookSpeed, -(pitch - fps.rotationX) / fps.lookSpeed);
     }
 
