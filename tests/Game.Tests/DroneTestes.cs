@@ -190,19 +190,19 @@ public class DroneTestes : Base
             float esperados = Math.Max(0, 10 - Math.Abs(dx)) * 100 + Math.Max(0, 10 - Math.Abs(dy)) * 100;
             Assert.InRange(pontos, esperados - 1, esperados + 1);
         }
+        int r = foto.objectiveR, g = foto.objectiveG, b = foto.objectiveB, br = foto.objectiveBrilho, sa = foto.objectiveSaturacao, tr = foto.objectiveTransparencia;
         // A diferença dá a volta em 360 graus
         foto.objectiveRot = Quaternion.Euler(20, 358, 0);
         drone.rotation = Quaternion.Euler(20, 1, 0);
         Assert.Equal(2, foto.ValidatePosition(drone, alvo, out int volta));
         Assert.InRange(volta, 1699, 1701);
-        Assert.True(foto.Validate(drone, alvo, foto.objectiveR, foto.objectiveG, foto.objectiveB, foto.objectiveBrilho, foto.objectiveSaturacao, foto.objectiveTransparencia));
+        Assert.True(foto.Validate(drone, alvo, r, g, b, br, sa, tr));
         foto.completed = false;
         foto.objectiveRot = Quaternion.Euler(20, 100, 0);
         drone.rotation = foto.objectiveRot;
         Assert.Equal(0, foto.ValidatePosition(drone, errado, out int nada));
         Assert.Equal(0, nada);
 
-        int r = foto.objectiveR, g = foto.objectiveG, b = foto.objectiveB, br = foto.objectiveBrilho, sa = foto.objectiveSaturacao, tr = foto.objectiveTransparencia;
         Assert.False(foto.Validate(drone, alvo, r, g, b, br, sa, tr + 11));
         drone.rotation = Quaternion.Euler(31, 100, 0);
         Assert.False(foto.Validate(drone, alvo, r, g, b, br, sa, tr));
