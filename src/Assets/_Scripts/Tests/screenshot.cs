@@ -16,12 +16,12 @@ public class screenshot : MonoBehaviour
     }
 
     void SaveCameraView(Camera cam) {
-        RenderTexture currentRT = new RenderTexture((int)Screen.width, (int)Screen.height, 16);
+        RenderTexture currentRT = new RenderTexture(Screen.width, Screen.height, 16);
         cam.targetTexture = currentRT;
 
         RenderTexture.active = currentRT; 
         cam.Render(); 
-        Texture2D image = new Texture2D((int)Screen.width, (int)Screen.height); 
+        Texture2D image = new Texture2D(Screen.width, Screen.height); 
         image.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         RenderTexture.active = null; 
         cam.targetTexture = null;
