@@ -92,7 +92,6 @@ public class FPSController : MonoBehaviour
         Ray ray = playerCamera.ViewportPointToRay(new Vector3(0.5f, 0.5f));
         cameraMenu.enabled = false;
         RaycastHit fpsHit;
-        RaycastHit droneHit;
         RaycastHit computerHit;
         RaycastHit photoHit;
         RaycastHit boxHit;
@@ -471,7 +470,6 @@ public class FPSController : MonoBehaviour
 
 
         Vector3 photoScale = new Vector3(0f, 0.23f, 0.2f);
-        Quaternion xRotation = Quaternion.Euler(0f, 0f, 0f);
 
         Vector3 position;
 
@@ -485,11 +483,10 @@ public class FPSController : MonoBehaviour
             photoObject.position = position;
 
             //Verificar posição
-            Vector3 v3Position = position;
             cPhoto = photoObject.GetComponent<Collider>();
             cPhoto.enabled = false;
 
-            somethingInPosition = Physics.OverlapBox(v3Position, photoScale, xRotation, photo).Length != 0;
+            somethingInPosition = Physics.OverlapBox(position, photoScale, Quaternion.identity, photo).Length != 0;
 
             cPhoto.enabled = true;
 
@@ -512,7 +509,7 @@ public class FPSController : MonoBehaviour
         //Criar posição random na placa
         float z = 0.01f;
         float y = UnityEngine.Random.Range(-0.48f, 0.48f);
-        float x = UnityEngine.Random.Range(-1.1f, 1.1f); ;
+        float x = UnityEngine.Random.Range(-1.1f, 1.1f);
         return new Vector3(z, y, x) + blackBoardObject.transform.position;
     }
 
@@ -532,20 +529,18 @@ public class FPSController : MonoBehaviour
     public void MoveTabletToTable()
     {
         tabletObject.transform.position = tabletPos;
-        tabletObject.transform.rotation = Quaternion.Euler(0, 0, 0);
+        tabletObject.transform.rotation = Quaternion.identity;
     }
     
     private void OnTriggerEnter(Collider other)
     {
         if (other.gameObject.tag == "TapDeposito")
         {
-            onde = null;
             onde = "deposito";
             caixaObject.GetComponent<boxBehaviour>().onde = this.onde;
         }
         else if (other.gameObject.tag == "TapCabine")
         {
-            onde = null;
             onde = "cabine";
             caixaObject.GetComponent<boxBehaviour>().onde = this.onde;
         }

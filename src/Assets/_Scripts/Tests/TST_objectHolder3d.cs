@@ -87,8 +87,7 @@ public class TST_objectHolder3d : MonoBehaviour
         Vector3 direcao = (posicaoTemp - posicaoOriginal).normalized;
         float forca = Vector3.Distance(posicaoTemp, posicaoOriginal);
         forca = Mathf.Clamp(forca,0f, 5f);
-        GameObject objetoSendoConferido = objetoSegurado;
-        if(objetoSendoConferido.tag != null && objetoSendoConferido.tag != objectGroupTag && !VerificaConexao(objetoSendoConferido)){
+        if(objetoSegurado.tag != null && objetoSegurado.tag != objectGroupTag && !VerificaConexao(objetoSegurado)){
             if (forca > 0.1f) {
                 rb.velocity = direcao * velocidadeGeral * forca * Time.fixedDeltaTime * 10f;
             }
