@@ -334,7 +334,7 @@ public class FPSController : MonoBehaviour
                     isHoldingTablet = false;
                     gameController.GetComponent<uiController>().DesativarDicas("sair");
                     gameMenu.SetActive(false);
-                    textoSemRef.gameObject.SetActive(false);
+                    textoSemRef.SetActive(false);
                     gameController.GetComponent<uiController>().MudarCamera(droneCamera, playerCamera);
                     referenceCamera = botoesUI.cameraLousa;
                     referenceCamera.enabled = false;

@@ -134,7 +134,6 @@ namespace UnityEngine
         public static GameObject Find(string name) => Motor.objetos.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 
         public Transform transform => (Transform)componentes[0];
-        public GameObject gameObject => this;
         public bool activeSelf => ativo;
         public bool activeInHierarchy => ativo && !destruido && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 

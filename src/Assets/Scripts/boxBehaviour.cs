@@ -44,7 +44,7 @@ public class boxBehaviour : MonoBehaviour
     {
         if (player.GetComponent<FPSController>().onde == "deposito") 
         {
-            transform.position = new Vector3(GetComponent<boxBehaviour>().tapeteDepo.position.x, GetComponent<boxBehaviour>().tapeteDepo.position.y + .25f, GetComponent<boxBehaviour>().tapeteDepo.position.z);
+            transform.position = new Vector3(tapeteDepo.position.x, tapeteDepo.position.y + .25f, tapeteDepo.position.z);
             transform.localScale *= 2;
             transform.rotation= Quaternion.Euler(0, carryingPos.rotation.eulerAngles.y, carryingPos.rotation.eulerAngles.z);
         
@@ -54,7 +54,7 @@ public class boxBehaviour : MonoBehaviour
         }
         else if (player.GetComponent<FPSController>().onde == "cabine")
         {
-            transform.position = new Vector3(GetComponent<boxBehaviour>().tapeteCab.position.x, GetComponent<boxBehaviour>().tapeteCab.position.y + .25f, GetComponent<boxBehaviour>().tapeteCab.position.z);
+            transform.position = new Vector3(tapeteCab.position.x, tapeteCab.position.y + .25f, tapeteCab.position.z);
             transform.rotation = Quaternion.Euler(0, carryingPos.rotation.eulerAngles.y, carryingPos.rotation.eulerAngles.z);
             transform.localScale *= 2;
 

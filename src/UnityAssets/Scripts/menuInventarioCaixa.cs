@@ -31,7 +31,7 @@ public class menuInventarioCaixa : MonoBehaviour
                 {
                     if (item.GetComponent<itemFotografia>().nome == obj.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text)
                     {
-						objetoParaSpawnar = item.gameObject;
+						objetoParaSpawnar = item;
 						objetoPraDesativar = obj;
 						break;
                     }
@@ -74,7 +74,7 @@ public class menuInventarioCaixa : MonoBehaviour
 			{
 				if(item.GetComponent<itemFotografia>().nome == obj.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text)
 				{
-					objetoRetirado = item.gameObject;
+					objetoRetirado = item;
 					break;
 				}
 			}

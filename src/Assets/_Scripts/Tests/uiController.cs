@@ -25,34 +25,34 @@ public class uiController : MonoBehaviour
     public void AtivarDicas(string nomeDica){
         switch(nomeDica){
             case "cadeira":
-                dicasCadeira.gameObject.SetActive(true);
+                dicasCadeira.SetActive(true);
                 break;
             case "sair cadeira":
-                dicasSairCadeira.gameObject.SetActive(true);
+                dicasSairCadeira.SetActive(true);
                 break;
             case "drone":
-                dicasDrone.gameObject.SetActive(true);
+                dicasDrone.SetActive(true);
                 break;
             case "PC":
-                dicasPc.gameObject.SetActive(true);
+                dicasPc.SetActive(true);
                 break;
             case "caixa1":
-                dicasCaixa1.gameObject.SetActive(true);
+                dicasCaixa1.SetActive(true);
                 break;
             case "caixa2":
-                dicasCaixa2.gameObject.SetActive(true);
+                dicasCaixa2.SetActive(true);
                 break;
             case "sair":
-                dicasSair.gameObject.SetActive(true);
+                dicasSair.SetActive(true);
                 break;
             case "porta":
-                dicasPorta.gameObject.SetActive(true);
+                dicasPorta.SetActive(true);
                 break;
             case "foto":
-                dicasFoto.gameObject.SetActive(true);
+                dicasFoto.SetActive(true);
                 break;
             case "objetos":
-                dicasObjetos.gameObject.SetActive(true);
+                dicasObjetos.SetActive(true);
                 break;
         }
 
@@ -62,61 +62,61 @@ public class uiController : MonoBehaviour
     public void DesativarDicas(string nomeDica){
         switch(nomeDica){
             case "cadeira":
-                dicasCadeira.gameObject.SetActive(false);
+                dicasCadeira.SetActive(false);
                 break;
             case "sair cadeira":
-                dicasSairCadeira.gameObject.SetActive(false);
+                dicasSairCadeira.SetActive(false);
                 break;
             case "drone":
-                dicasDrone.gameObject.SetActive(false);
+                dicasDrone.SetActive(false);
                 break;
             case "PC":
-                dicasPc.gameObject.SetActive(false);
+                dicasPc.SetActive(false);
                 break;
             case "caixa1":
-                dicasCaixa1.gameObject.SetActive(false);
+                dicasCaixa1.SetActive(false);
                 break;
             case "caixa2":
-                dicasCaixa2.gameObject.SetActive(false);
+                dicasCaixa2.SetActive(false);
                 break;
             case "sair":
-                dicasSair.gameObject.SetActive(false);
+                dicasSair.SetActive(false);
                 break;
             case "porta":
-                dicasPorta.gameObject.SetActive(false);
+                dicasPorta.SetActive(false);
                 break;
             case "foto":
-                dicasFoto.gameObject.SetActive(false);
+                dicasFoto.SetActive(false);
                 break;
             case "objetos":
-                dicasObjetos.gameObject.SetActive(false);
+                dicasObjetos.SetActive(false);
                 break;
             default:
-                dicasSair.gameObject.SetActive(false);
-                dicasSairCadeira.gameObject.SetActive(false);
-                dicasCadeira.gameObject.SetActive(false);
-                dicasCaixa1.gameObject.SetActive(false);
-                dicasCaixa2.gameObject.SetActive(false);
-                dicasFoto.gameObject.SetActive(false);
-                dicasObjetos.gameObject.SetActive(false);
-                dicasPc.gameObject.SetActive(false);
-                dicasPorta.gameObject.SetActive(false);
+                dicasSair.SetActive(false);
+                dicasSairCadeira.SetActive(false);
+                dicasCadeira.SetActive(false);
+                dicasCaixa1.SetActive(false);
+                dicasCaixa2.SetActive(false);
+                dicasFoto.SetActive(false);
+                dicasObjetos.SetActive(false);
+                dicasPc.SetActive(false);
+                dicasPorta.SetActive(false);
                 break;
         }
     }
 
     public void BotoesRef(bool active) {
-        proximaRef.gameObject.SetActive(active);
-        refAnterior.gameObject.SetActive(active);
+        proximaRef.SetActive(active);
+        refAnterior.SetActive(active);
     }
 
     public void BotoesDrone(bool active) {
-        droneConfigBtn.gameObject.SetActive(active);
-        dronePhotoBtn.gameObject.SetActive(active);
+        droneConfigBtn.SetActive(active);
+        dronePhotoBtn.SetActive(active);
     }
 
     public void CrossHair(bool active) {
-        crossHair.gameObject.SetActive(active);
+        crossHair.SetActive(active);
     }
 
     public void MudarCamera(Camera oldCam, Camera newCam){
