@@ -214,7 +214,7 @@ public class photoObject : MonoBehaviour
         bool isColorCompleted = false;
         bool isRotationCompleted = false;
         Vector3 currentRot = droneTransform.rotation.eulerAngles;
-        bool isObejectRightPosition = objetoUtilizado != null ? objetoUtilizado.tag == this.tagObjeto : false;
+        bool isObjectRightPosition = objetoUtilizado != null ? objetoUtilizado.tag == this.tagObjeto : false;
 
         int diffR = Mathf.Abs(sliderR - this.objectiveR);
         int diffG = Mathf.Abs(sliderG - this.objectiveG);
@@ -229,7 +229,7 @@ public class photoObject : MonoBehaviour
         isRotationCompleted = diffX <= 10.0f && diffY <= 10.0f;
         if(isRotationCompleted) this.completed = true;
 
-        this.completed = isColorCompleted && isRotationCompleted && isObejectRightPosition;
+        this.completed = isColorCompleted && isRotationCompleted && isObjectRightPosition;
         return this.completed;
     }
 
@@ -269,8 +269,8 @@ public class photoObject : MonoBehaviour
 
         Debug.Log((objetoUtilizado != null ? objetoUtilizado.tag : "null") + " " + tagObjeto);
 
-        bool isObejectRightPosition = objetoUtilizado != null ? objetoUtilizado.tag == this.tagObjeto : false;
-        if(!isObejectRightPosition) return 0; // Se o objeto não está na posição correta, retorna 0 pontos
+        bool isObjectRightPosition = objetoUtilizado != null ? objetoUtilizado.tag == this.tagObjeto : false;
+        if(!isObjectRightPosition) return 0; // Se o objeto não está na posição correta, retorna 0 pontos
 
         // Pontos por distância
             // Calcula a diferença de rotação entre o atual e o alvo

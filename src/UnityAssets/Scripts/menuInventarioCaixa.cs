@@ -43,12 +43,12 @@ public class menuInventarioCaixa : MonoBehaviour
 				{
 					GameObject objPraApagar = null;
 					GameObject botaoPraAtivar = null;
-                    foreach (Transform obj2 in fpsController.menuCaixa.transform)
+                    foreach (Transform botaoMenu in fpsController.menuCaixa.transform)
                     {
-						if(obj2.GetChild(0).GetComponent<TextMeshProUGUI>().text == objExibido.tag)
+						if(botaoMenu.GetChild(0).GetComponent<TextMeshProUGUI>().text == objExibido.tag)
 						{
 							objPraApagar = objExibido;
-							botaoPraAtivar = obj2.gameObject;
+							botaoPraAtivar = botaoMenu.gameObject;
 							break;
 						}
 					}
