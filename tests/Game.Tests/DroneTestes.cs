@@ -31,7 +31,7 @@ public class DroneTestes : Base
     }
 
     [Fact]
-    public void J18_EixosGiramODroneSoComOTabletEDentroDosLimites()
+    public void EixosGiramODroneSoComOTabletEDentroDosLimites()
     {
         var fps = EntrarNaFase();
         Motor.Eixo("Vertical", 1);
@@ -52,7 +52,7 @@ public class DroneTestes : Base
     }
 
     [Fact]
-    public void J19_SlidersChegamAoColorGrading()
+    public void SlidersChegamAoColorGrading()
     {
         var fps = EntrarNaFase();
         fps.droneCamera.GetComponent<PostProcessVolume>().profile.TryGetSettings(out ColorGrading cor);
@@ -65,7 +65,7 @@ public class DroneTestes : Base
     }
 
     [Fact]
-    public void J20_MenuDaCameraEReferencias()
+    public void MenuDaCameraEReferencias()
     {
         var fps = EntrarNaFase();
         BotoesUI b = fps.botoesUI;
@@ -127,7 +127,7 @@ public class DroneTestes : Base
     }
 
     [Fact]
-    public void J21_TirarFotoPontuaUmaVezEEncerraAFase()
+    public void TirarFotoPontuaUmaVezEEncerraAFase()
     {
         var fps = EntrarNaFase();
         photoObject foto = ReferenciaEItemNaMesa(fps);
@@ -141,7 +141,7 @@ public class DroneTestes : Base
     }
 
     [Fact]
-    public void J22_PortaSalvaAFaseEOMenuMostra()
+    public void PortaSalvaAFaseEOMenuMostra()
     {
         var fps = EntrarNaFase();
         photoObject foto = ReferenciaEItemNaMesa(fps);

@@ -10,7 +10,7 @@ public class JogadorTestes : Base
     static string Pos(Vector3 v) => v.ToString();
 
     [Fact]
-    public void J10_AndaCorreCaiEOlhaComLimite()
+    public void AndaCorreCaiEOlhaComLimite()
     {
         var fps = EntrarNaFase();
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
@@ -36,7 +36,7 @@ public class JogadorTestes : Base
     }
 
     [Fact]
-    public void J11_SentaELevantaDaCadeira()
+    public void SentaELevantaDaCadeira()
     {
         var fps = EntrarNaFase();
         Vector3 cadeira = fps.cadeiraObject.transform.position;
@@ -54,7 +54,7 @@ public class JogadorTestes : Base
     }
 
     [Fact]
-    public void J12_UsaOComputadorEVolta()
+    public void UsaOComputadorEVolta()
     {
         var fps = EntrarNaFase();
         Jogar.Sentar(fps);
@@ -68,7 +68,7 @@ public class JogadorTestes : Base
     }
 
     [Fact]
-    public void J13_GuardaItensNaCaixaAteCinco()
+    public void GuardaItensNaCaixaAteCinco()
     {
         var fps = EntrarNaFase();
         Transform caneca = GameObject.Find("Caneca").transform, vaso = GameObject.Find("Vaso").transform;
@@ -88,7 +88,7 @@ public class JogadorTestes : Base
     }
 
     [Fact]
-    public void J14_InventarioDevolveNoDepositoEExibeNaCabine()
+    public void InventarioDevolveNoDepositoEExibeNaCabine()
     {
         var fps = EntrarNaFase();
         Transform caneca = GameObject.Find("Caneca").transform, vaso = GameObject.Find("Vaso").transform;
@@ -123,7 +123,7 @@ public class JogadorTestes : Base
     }
 
     [Fact]
-    public void J15_CarregaASoltaSoNosTapetes()
+    public void CarregaASoltaSoNosTapetes()
     {
         var fps = EntrarNaFase();
         var caixa = fps.caixaObject.GetComponent<boxBehaviour>();
@@ -152,7 +152,7 @@ public class JogadorTestes : Base
     }
 
     [Fact]
-    public void J16_PregaAFotoNaLousaUmaVez()
+    public void PregaAFotoNaLousaUmaVez()
     {
         var fps = EntrarNaFase();
         photoObject foto = Imprimir(Jogar.Achar<TestePc>());
@@ -172,7 +172,7 @@ public class JogadorTestes : Base
     }
 
     [Fact]
-    public void J17_TabletMostraODroneEABordaDaProximidade()
+    public void TabletMostraODroneEABordaDaProximidade()
     {
         var fps = EntrarNaFase();
         photoObject foto = ReferenciaEItemNaMesa(fps);
@@ -194,7 +194,7 @@ public class JogadorTestes : Base
     }
 
     [Fact]
-    public void J23_PausaRetomaESaiDaFase()
+    public void PausaRetomaESaiDaFase()
     {
         var fps = EntrarNaFase();
         var nivel = fps.gameController.GetComponent<LevelController>();

@@ -14,7 +14,7 @@ public class MenuTestes : Base
     }
 
     [Fact]
-    public void J1_PaineisAbremEFecham()
+    public void PaineisAbremEFecham()
     {
         var menu = AbrirMenu();
         (System.Action abrir, System.Action fechar, GameObject painel)[] casos =
@@ -36,7 +36,7 @@ public class MenuTestes : Base
     }
 
     [Fact]
-    public void J2_SlotCriadoDoNewSaveEBotoesDasFases()
+    public void SlotCriadoDoNewSaveEBotoesDasFases()
     {
         var menu = AbrirMenu();
         menu.AbrirSelecaoDeFases();
@@ -58,7 +58,7 @@ public class MenuTestes : Base
     }
 
     [Fact]
-    public void J2_SaveExistenteELidoSemSerSobrescrito()
+    public void SaveExistenteELidoSemSerSobrescrito()
     {
         var menu = AbrirMenu();
         menu.AlterarSave(1);
@@ -78,7 +78,7 @@ public class MenuTestes : Base
     }
 
     [Fact]
-    public void J3_DeletarSaveRecomecaDoNewSave()
+    public void DeletarSaveRecomecaDoNewSave()
     {
         var menu = AbrirMenu();
         menu.AlterarSave(1);
@@ -89,7 +89,7 @@ public class MenuTestes : Base
     }
 
     [Fact]
-    public void J4_IniciarFaseJuntaEmailsSemRepetirEAbreCenaJogo()
+    public void IniciarFaseJuntaEmailsSemRepetirEAbreCenaJogo()
     {
         var menu = AbrirMenu();
         menu.AlterarSave(1);
@@ -103,14 +103,14 @@ public class MenuTestes : Base
     }
 
     [Fact]
-    public void J5_SairFechaOJogo()
+    public void SairFechaOJogo()
     {
         AbrirMenu().Sair();
         Assert.True(Motor.SaidaPedida);
     }
 
     [Fact]
-    public void J6_UmSoPersistentVarsEntreCenas()
+    public void UmSoPersistentVarsEntreCenas()
     {
         AbrirMenu();
         PersistentVars pv = PersistentVars.instance;

@@ -10,7 +10,7 @@ public class PcTestes : Base
     static string Texto(GameObject go) => go.GetComponent<TMP_Text>().text;
 
     [Fact]
-    public void J7_EmailsDaFaseAtualNaoLidosEPreviaCortada()
+    public void EmailsDaFaseAtualNaoLidosEPreviaCortada()
     {
         Abrir("Menu Principal");
         var menu = Jogar.Achar<MainMenuController>();
@@ -45,7 +45,7 @@ public class PcTestes : Base
     }
 
     [Fact]
-    public void J8_ImprimirReferenciaGeraPolaroidComImagem()
+    public void ImprimirReferenciaGeraPolaroidComImagem()
     {
         EntrarNaFase();
         var pc = Jogar.Achar<TestePc>();
@@ -69,7 +69,7 @@ public class PcTestes : Base
     }
 
     [Fact]
-    public void J9_EmailsAssetMarcaNasDuasListas()
+    public void EmailsAssetMarcaNasDuasListas()
     {
         Abrir("Menu Principal");
         var menu = Jogar.Achar<MainMenuController>();

@@ -28,7 +28,7 @@ public class PrototipoTestes : Base
     }
 
     [Fact]
-    public void J24_MouseGiraACameraComLimiteVertical()
+    public void MouseGiraACameraComLimiteVertical()
     {
         Transform camera = AbrirTeste();
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
@@ -43,7 +43,7 @@ public class PrototipoTestes : Base
     }
 
     [Fact]
-    public void J25_SeguraPuxaEJuntaPecasEmGrupos()
+    public void SeguraPuxaEJuntaPecasEmGrupos()
     {
         Transform camera = AbrirTeste();
         Transform a = Peca("PecaA"), b = Peca("PecaB"), c = Peca("PecaC");
@@ -79,7 +79,7 @@ public class PrototipoTestes : Base
     }
 
     [Fact]
-    public void J26_BotaoDireitoSeparaEAsConexoesVoltamDepoisDe2s()
+    public void BotaoDireitoSeparaEAsConexoesVoltamDepoisDe2s()
     {
         AbrirTeste();
         Transform a = Peca("PecaA"), b = Peca("PecaB");
@@ -100,7 +100,7 @@ public class PrototipoTestes : Base
     }
 
     [Fact]
-    public void J27_ScreenshotSalvaAVistaNoTamanhoDaTela()
+    public void ScreenshotSalvaAVistaNoTamanhoDaTela()
     {
         AbrirTeste();
         var png = BigGustave.Png.Open(File.ReadAllBytes(Path.Combine(pasta, "cameracapture.png")));
