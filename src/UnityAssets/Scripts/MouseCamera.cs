@@ -20,10 +20,6 @@ public class MouseCamera : MonoBehaviour
     {
         rotation.x += Input.GetAxis(xAxis) * sensitivity;
         var xQuat = Quaternion.AngleAxis(rotation.x, Vector3.up);
-        var yQuat = Quaternion.AngleAxis(rotation.y, Vector3.right);
-
-        transform.localRotation = xQuat * yQuat;
-
 
         rotation.y += (-Input.GetAxis(yAxis) * sensitivity);
         rotation.y = Mathf.Clamp(rotation.y, -yRotationLimit, yRotationLimit);
